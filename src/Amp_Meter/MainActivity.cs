@@ -6,18 +6,13 @@ using Android.Views;
 using Android.Widget;
 using Android.OS;
 using Android.Gms.Ads;
-using Android.Support.V7.App;
 using Android.Util;
 using Android;
 using Android.Graphics;
 using Android.Graphics.Drawables;
-using Android.Gms.Ads.Identifier;
 using System.Threading.Tasks;
 using Utility;
 using Android.Net;
-using static Android.Gms.Ads.RequestConfiguration;
-using static Java.Util.Jar.Attributes;
-using AlertDialog = Android.App.AlertDialog;
 using static Android.Gms.Ads.AdView;
 using static Android.Widget.PopupMenu;
 

@@ -140,43 +140,43 @@ namespace Amp_Meter {
 			private Id() {
 			}
 			
-			public const int AndroidVersiontextView = 2131296274;
+			public const int androidVersionTextView = 2131296274;
 			
-			public const int AvailAbleMemoryTextView = 2131296275;
+			public const int aviableMemoryTextView = 2131296275;
 			
-			public const int BuildIDtextView = 2131296284;
+			public const int buildIdTextView = 2131296284;
 			
-			public const int ChargertextView = 2131296282;
+			public const int powerSourceTextView = 2131296282;
 			
-			public const int ConnectionTextView = 2131296268;
+			public const int connectionStatuse = 2131296268;
 			
-			public const int DeviceBoardTextView = 2131296276;
+			public const int deviceBoardTextView = 2131296276;
 			
-			public const int FlowingCurrentTextView = 2131296270;
+			public const int chargingCurrentTextView = 2131296270;
 			
-			public const int HealthtextView = 2131296271;
+			public const int batteryHealthTextView = 2131296271;
 			
-			public const int LevelTextView = 2131296269;
+			public const int chargeLevelTextView = 2131296269;
 			
-			public const int ModeltextView = 2131296273;
+			public const int deviceModelTextView = 2131296273;
 			
-			public const int OSNametextView = 2131296285;
+			public const int osNameTextView = 2131296285;
 			
-			public const int OSReleasetextView = 2131296286;
+			public const int osRealeeaseTextView = 2131296286;
 			
-			public const int RemaingtextView1 = 2131296278;
+			public const int remmainingChargeTextView = 2131296278;
 			
-			public const int ScreenDPiTextView = 2131296277;
+			public const int screenDPIText = 2131296277;
 			
-			public const int StatustextView = 2131296283;
+			public const int wifiSsidTextView = 2131296283;
 			
-			public const int StoragetextView = 2131296287;
+			public const int intrnalStoragTextView = 2131296287;
 			
-			public const int TechnologytextView = 2131296279;
+			public const int technologyTextView = 2131296279;
 			
-			public const int TempereturetextView = 2131296281;
+			public const int batteryTempratureTextView = 2131296281;
 			
-			public const int VoltagetextView = 2131296272;
+			public const int voltageTextleView = 2131296272;
 			
 			public const int adjust_height = 2131296256;
 			
@@ -194,15 +194,15 @@ namespace Amp_Meter {
 			
 			public const int light = 2131296264;
 			
-			public const int menu_exit = 2131296292;
+			public const int menubExit = 2131296292;
 			
-			public const int menu_moreapps = 2131296289;
+			public const int menuDeveloper = 2131296289;
 			
-			public const int menu_options = 2131296288;
+			public const int menuOverflow = 2131296288;
 			
-			public const int menu_rateus = 2131296290;
+			public const int menuRateThisApp = 2131296290;
 			
-			public const int menu_share = 2131296291;
+			public const int menuShareApp = 2131296291;
 			
 			public const int none = 2131296258;
 			
@@ -236,7 +236,7 @@ namespace Amp_Meter {
 			private Layout() {
 			}
 			
-			public const int Main = 2130903040;
+			public const int activity_main = 2130903040;
 		}
 		
 		public class Menu {
@@ -248,9 +248,9 @@ namespace Amp_Meter {
 			private Menu() {
 			}
 			
-			public const int AppBarButton = 2131230720;
+			public const int menuMain = 2131230720;
 			
-			public const int PopupAppBarButton = 2131230721;
+			public const int menuPopup = 2131230721;
 		}
 		
 		public class String {
@@ -318,7 +318,7 @@ namespace Amp_Meter {
 			
 			public const int Hello = 2130968603;
 			
-			public const int InterstitialAdId = 2130968607;
+			public const int ad_intrnalstitial = 2130968607;
 			
 			public const int leveltext = 2130968605;
 			

@@ -5,8 +5,6 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Android.Support.V7.App;
-using Android.Content.PM;
 
 namespace Utility
 {

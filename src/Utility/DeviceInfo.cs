@@ -54,7 +54,7 @@ namespace Utility
         
         public int GetScreenDpi()
         {
-            return (int)metrics.Density * 160;
+            return (int)(metrics.Density * 160);
         }
 
         public string GetScreenDpiString()

@@ -4,13 +4,9 @@ using Android.OS;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
-using Android.Support.V7.App;
-using Android.Content.PM;
-using Android.Locations;
 using Android.Net;
 using Android.Util;
 using Android.Net.Wifi;
-using Java.Net;
 
 namespace Utility
 {
