@@ -62,10 +62,12 @@ namespace Android.Widget
     public class PopupMenu : Java.Lang.Object
     {
         readonly Activity activity;
+        internal readonly View anchor;
 
         public PopupMenu(Context context, View anchor)
         {
             activity = (Activity)context;
+            this.anchor = anchor;
         }
 
         public IMenu Menu { get; } = new MenuBuilder();

@@ -74,7 +74,7 @@ namespace Launcher
                 string text = view is TextView textView ? textView.Text : view is AdView adView ? (adView.request != null ? "banner loaded" : "no banner") : "";
                 screen += Host.ResourceName("Id", view.Id) + ": " + text + "\n";
             }
-            screen += "popup: " + (activity.shownPopup != null ? "showing" : "hidden") + "\n";
+            screen += "popup: " + (activity.shownPopup != null ? "showing on " + Host.ResourceName("Id", activity.shownPopup.anchor.Id) : "hidden") + "\n";
             screen += "interstitials shown: " + InterstitialAd.shown.Count + (InterstitialAd.shown.Count > 0 ? " (" + string.Join(", ", InterstitialAd.shown) + ")" : "") + "\n";
             foreach (Intent intent in activity.started)
             {

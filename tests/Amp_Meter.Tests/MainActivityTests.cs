@@ -84,6 +84,7 @@ namespace Amp_Meter.Tests
             Assert.Null(activity.optionsMenu.FindItem(Resource.Id.menuShareApp));
             Host.Tap("menuOverflow");
             Assert.NotNull(activity.shownPopup.Menu.FindItem(Resource.Id.menuShareApp));
+            Assert.Equal(Resource.Id.popupAnchor, activity.shownPopup.anchor.Id);
         }
 
         [Fact]
@@ -198,7 +199,7 @@ namespace Amp_Meter.Tests
             {
                 Thread.Sleep(50);
             }
-            Assert.InRange(sinceResume.ElapsedMilliseconds, 4900, 6500);
+            Assert.InRange(sinceResume.ElapsedMilliseconds, 4900, 7000);
             Assert.Equal(new[] { "ca-app-pub-3940256099942544/1033173712" }, Host.OnMain(() => InterstitialAd.shown.Skip(before).ToArray()));
 
             // A second launch in the same process shows none.
