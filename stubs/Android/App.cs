@@ -76,14 +76,13 @@ namespace Android.App
             views.Clear();
             foreach (XElement e in Host.Xml("layout", "Layout", layoutResID).Descendants())
             {
-                string id = (string)e.Attribute(Host.AndroidNs + "id");
-                if (id == null)
+                if (e.Attribute(Host.AndroidNs + "id") == null)
                 {
                     continue;
                 }
                 string tag = e.Name.LocalName;
                 View view = tag == "TextView" ? new TextView() : tag.EndsWith("AdView") ? new AdView() : new View();
-                view.Id = Host.ResourceId("Id", id.Substring(id.IndexOf('/') + 1));
+                view.Id = Host.IdOf(e);
                 views.Add(view);
             }
         }

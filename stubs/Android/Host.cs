@@ -150,6 +150,13 @@ namespace Android
             return (int)ResourceFields(kind).First(f => f.Name == name).GetRawConstantValue();
         }
 
+        // The number of an element's android:id="@+id/name".
+        internal static int IdOf(XElement element)
+        {
+            string id = (string)element.Attribute(AndroidNs + "id");
+            return ResourceId("Id", id.Substring(id.IndexOf('/') + 1));
+        }
+
         static FieldInfo[] ResourceFields(string kind)
         {
             return app.GetTypes().First(t => t.Name == "Resource").GetNestedType(kind).GetFields();

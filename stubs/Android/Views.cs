@@ -45,8 +45,7 @@ namespace Android.Views
         {
             foreach (XElement e in Host.Xml("menu", "Menu", menuRes).Root.Elements("item"))
             {
-                string id = (string)e.Attribute(Host.AndroidNs + "id");
-                ((MenuBuilder)menu).items.Add(new MenuItem { ItemId = Host.ResourceId("Id", id.Substring(id.IndexOf('/') + 1)) });
+                ((MenuBuilder)menu).items.Add(new MenuItem { ItemId = Host.IdOf(e) });
             }
         }
     }
