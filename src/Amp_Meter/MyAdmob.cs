@@ -46,8 +46,8 @@ namespace Amp_Meter
 
         /// <summary>
         /// Polls every 500 ms until the ad is loaded and the activity is in the foreground. It then
-        /// waits delayInMills, shows the ad, and clears MainActivity.isAD so the loop ends for
-        /// good.
+        /// waits delayInMills and, if the activity is still in the foreground, shows the ad and
+        /// clears MainActivity.isAD so the loop ends for good; otherwise it goes on polling.
         /// </summary>
         public async void ShowInterstitialAd(int delayInMills)
         {
@@ -56,6 +56,10 @@ namespace Amp_Meter
                 if (interstitialAd.IsLoaded && shouldShowInterstitial)
                 {
                     await Task.Delay(delayInMills);
+                    if (!shouldShowInterstitial)
+                    {
+                        continue;
+                    }
                     interstitialAd.Show();
                     // Replaces the shown ad with a new instance and starts loading it.
                     InitInterstitialAd();

@@ -166,7 +166,7 @@ namespace Utility
 
         public string GetCurrentValue()
         {
-            return batteryStatus.GetIntArrayExtra("current_avg").ToString();
+            return batteryStatus.GetIntExtra("current_avg", -1).ToString();
         }
 
         public string GetRemainingChargeLevel()

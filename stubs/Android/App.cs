@@ -252,11 +252,6 @@ namespace Android.Content
         {
             return extras.GetValueOrDefault(name) is int value ? value : defaultValue;
         }
-
-        public int[] GetIntArrayExtra(string name)
-        {
-            return extras.GetValueOrDefault(name) as int[];
-        }
     }
 }
 

@@ -193,6 +193,12 @@ namespace Amp_Meter.Tests
             Assert.NotNull(activity.FindViewById<AdView>(Resource.Id.bannerAd).request);
             Thread.Sleep(1500);
             Assert.Equal(before, Host.OnMain(() => InterstitialAd.shown.Count));
+            // A pause that falls inside the delay after the load holds the ad back too.
+            Host.Resume();
+            Thread.Sleep(1500);
+            Host.Pause();
+            Thread.Sleep(5000);
+            Assert.Equal(before, Host.OnMain(() => InterstitialAd.shown.Count));
             System.Diagnostics.Stopwatch sinceResume = System.Diagnostics.Stopwatch.StartNew();
             Host.Resume();
             while (Host.OnMain(() => InterstitialAd.shown.Count) == before && sinceResume.ElapsedMilliseconds < 8000)
