@@ -49,14 +49,14 @@ namespace Amp_Meter
         TextView connectionStatus;
         TextView chrgLvlTextview;
         TextView remainingChrgLvlTextView;
-        TextView flowingCurrentTextView;
+        TextView chargingStatusTextView;
         TextView technologyTextView;
         TextView btryHealthTextView;
         TextView btryTempratureTextView;
         TextView voltageTextView;
         TextView chargerTypeTextView;
         TextView deviceModelTextView;
-        TextView chargeStatuseTextView;
+        TextView wifiSsidTextView;
         TextView androidVersionTextView;
         TextView buildIdTextView;
         TextView avaiableMemoryTextView;
@@ -65,7 +65,7 @@ namespace Amp_Meter
         TextView osNameTextView;
         TextView osRealeTextView;
         TextView intrnlStorageTextView;
-        PopupMenu menu;
+        PopupMenu popupMenu;
         
 
         public override bool OnCreateOptionsMenu(IMenu menu)
@@ -85,14 +85,14 @@ namespace Amp_Meter
             connectionStatus            = FindViewById<TextView>(Resource.Id.connectionStatuse);
             chrgLvlTextview             = FindViewById<TextView>(Resource.Id.chargeLevelTextView);
             remainingChrgLvlTextView    = FindViewById<TextView>(Resource.Id.remmainingChargeTextView);
-            flowingCurrentTextView      = FindViewById<TextView>(Resource.Id.chargingCurrentTextView);
+            chargingStatusTextView      = FindViewById<TextView>(Resource.Id.chargingCurrentTextView);
             technologyTextView          = FindViewById<TextView>(Resource.Id.technologyTextView);
             btryHealthTextView          = FindViewById<TextView>(Resource.Id.batteryHealthTextView);
             btryTempratureTextView      = FindViewById<TextView>(Resource.Id.batteryTempratureTextView);
             voltageTextView             = FindViewById<TextView>(Resource.Id.voltageTextleView);
             chargerTypeTextView         = FindViewById<TextView>(Resource.Id.powerSourceTextView);
             deviceModelTextView         = FindViewById<TextView>(Resource.Id.deviceModelTextView);
-            chargeStatuseTextView       = FindViewById<TextView>(Resource.Id.wifiSsidTextView);
+            wifiSsidTextView            = FindViewById<TextView>(Resource.Id.wifiSsidTextView);
             androidVersionTextView      = FindViewById<TextView>(Resource.Id.androidVersionTextView);
             buildIdTextView             = FindViewById<TextView>(Resource.Id.buildIdTextView);
             avaiableMemoryTextView      = FindViewById<TextView>(Resource.Id.aviableMemoryTextView);
@@ -105,9 +105,9 @@ namespace Amp_Meter
             popUpMenuAchor = FindViewById<View>(Resource.Id.popupAnchor);
             // The popup is anchored to the popupAnchor view and is opened from the overflow action
             // item.
-            menu = new PopupMenu(this, popUpMenuAchor);
-            menu.MenuItemClick += Menu_MenuItemClick;
-            menu.MenuInflater.Inflate(Resource.Menu.menuPopup, menu.Menu);
+            popupMenu = new PopupMenu(this, popUpMenuAchor);
+            popupMenu.MenuItemClick += PopupMenu_MenuItemClick;
+            popupMenu.MenuInflater.Inflate(Resource.Menu.menuPopup, popupMenu.Menu);
 
             bannerAD = FindViewById<AdView>(Resource.Id.bannerAd);
 
@@ -121,7 +121,7 @@ namespace Amp_Meter
             StartUpdating();
         }
 
-        private void Menu_MenuItemClick(object sender, PopupMenu.MenuItemClickEventArgs e)
+        private void PopupMenu_MenuItemClick(object sender, PopupMenu.MenuItemClickEventArgs e)
         {
             // Each branch returns after starting its activity, so only one item is handled per
             // click.
@@ -174,7 +174,7 @@ namespace Amp_Meter
             // base call runs for every item.
             if (item.ItemId == Resource.Id.menuOverflow)
             {
-                menu.Show();
+                popupMenu.Show();
             }
             else if (item.ItemId == Resource.Id.menuRateThisApp)
             {
@@ -220,15 +220,14 @@ namespace Amp_Meter
                     remainingChrgLvlTextView.Text   = batteryStatus.GetRemainingChargeLevel();
 
                     // This view shows the charging status text, not a current value.
-                    flowingCurrentTextView.Text = batteryStatus.GetBatteryStatus();
+                    chargingStatusTextView.Text = batteryStatus.GetBatteryStatus();
                     technologyTextView.Text     = batteryStatus.GetTechnology();
                     btryHealthTextView.Text     = batteryStatus.GetBatteryHealth();
                     btryTempratureTextView.Text = batteryStatus.GetBatteryTempratureInDegree() + "°C | " +
                         batteryStatus.GetBatteryTempratureInFH() + "°Fh";
                     voltageTextView.Text        = batteryStatus.GetBatteryVoltageInMiliVolts() + "mV";
                     chargerTypeTextView.Text    = batteryStatus.GetPluggedStatus();
-                    // This view shows the Wi-Fi SSID, whatever its field name says.
-                    chargeStatuseTextView.Text  = wifiStatus.GetSSIDProcessed();
+                    wifiSsidTextView.Text       = wifiStatus.GetSSIDProcessed();
                     deviceModelTextView.Text    = deviceInfo.GetDeviceModel();
 
                     androidVersionTextView.Text = deviceInfo.GetApiLevel();
