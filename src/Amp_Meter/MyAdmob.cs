@@ -39,9 +39,7 @@ namespace Amp_Meter
             interstitialAd.AdUnitId = interstitialId;
 
             AdRequest.Builder builder = new AdRequest.Builder();
-            AdRequest adRequest = builder.Build();
-
-            interstitialAd.LoadAd(adRequest);
+            interstitialAd.LoadAd(builder.Build());
         }
 
         /// <summary>

@@ -64,8 +64,7 @@ namespace Utility
         */
         public string GetTechnology()
         {
-            string battTchnology = batteryStatus.GetStringExtra(BatteryManager.ExtraTechnology);
-            return battTchnology;
+            return batteryStatus.GetStringExtra(BatteryManager.ExtraTechnology);
         }
         
         public string GetBatteryTempratureInDegree()
@@ -112,7 +111,7 @@ namespace Utility
         {
             int volts = batteryStatus.GetIntExtra(BatteryManager.ExtraVoltage, -1);
             // No scaling happens here, so 4400 is shown as "4400.0".
-            return (volts).ToString("0.0");
+            return volts.ToString("0.0");
         }
         
         public string GetPluggedStatus()

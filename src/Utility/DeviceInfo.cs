@@ -89,10 +89,7 @@ namespace Utility
             double diag = Math.Sqrt(sum);
             
             // Rounds to one decimal first and then always adds a fixed 0.4.
-            double answer = (float)(Math.Round(diag * 10) / 10) + 0.4f;
-            
-            
-            return (float)answer;
+            return (float)(Math.Round(diag * 10) / 10) + 0.4f;
         }
         
         public string GetApiLevel()
@@ -187,8 +184,8 @@ namespace Utility
         {
         // Only the first character changes: "samsung" gives "Samsung". Input that already starts
         // upper-case is returned unchanged.
-        return (s == null || s.Length == 0) ? "" : Java.Lang.Character.IsUpperCase(s.ToCharArray()[0]) ? s
-                :  Java.Lang.Character.ToUpperCase(s.ToCharArray()[0]) + s.Substring(1);
+        return (s == null || s.Length == 0) ? "" : Java.Lang.Character.IsUpperCase(s[0]) ? s
+                :  Java.Lang.Character.ToUpperCase(s[0]) + s.Substring(1);
         }
     }
     

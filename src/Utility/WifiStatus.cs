@@ -47,8 +47,7 @@ namespace Utility
         */
         public string GetSSIDRaw()
         {
-            string ssid = wifiInfo.SSID;
-            return ssid;
+            return wifiInfo.SSID;
         }
 
         public string GetSSIDProcessed()
@@ -60,8 +59,7 @@ namespace Utility
                 return "Not Connected";
             }
             
-                string ssid = wifiInfo.SSID;
-            return ssid;
+            return wifiInfo.SSID;
         }
 
         public string GetBSSID()
@@ -179,7 +177,7 @@ namespace Utility
 
         public bool IsWifi5GhzBandSupported()
         {
-            return manager.Is5GHzBandSupported();;
+            return manager.Is5GHzBandSupported();
         }
 
         public bool IsWifiDeviceToApRttSupported()
