@@ -71,47 +71,47 @@ namespace Utility
         {
             // -1 is used when the extra is absent. The "0" format rounds to a whole degree, so 254
             // gives "25".
-            int temperatureInDefree = batteryStatus.GetIntExtra(BatteryManager.ExtraTemperature, -1);
+            int temperatureInTenths = batteryStatus.GetIntExtra(BatteryManager.ExtraTemperature, -1);
             /**
             * Approximately the temperature of the battery in tenths of a defree 
             *  celsius BatteryManager.EXTRA_TEMPERATURE, e.g a battery temperature 
             *     of 25.4°C, will report 254, this value must be divided by 10.
             */
-            return (temperatureInDefree / 10.0f).ToString("0");
+            return (temperatureInTenths / 10.0f).ToString("0");
         }
 
         public string GetBatteryTempratureInFH()
         {
             // Converts tenths of a degree Celsius to Fahrenheit: 254 gives 25.4 * 1.8 + 32 =
             // 77.72, shown as "78".
-            int temperatureInFh = batteryStatus.GetIntExtra(BatteryManager.ExtraTemperature, -1);
+            int temperatureInTenths = batteryStatus.GetIntExtra(BatteryManager.ExtraTemperature, -1);
             /**
             *   This is approximately the temperature of the battery in tenths of a 
             *   degree celsiums BatteryManager.EXTRA_TEMPERATURE, e.g. a battery temperature
             *   of 25.4c, will report 254, however, 254 will be in centigrade and we will have
             *   get a fahrenheit temperature equivalent value conversion.
             */
-            return ((temperatureInFh / 10.0f) * 1.8 + 32).ToString("0");
+            return ((temperatureInTenths / 10.0f) * 1.8 + 32).ToString("0");
         }
         
         public string GetBatteryVoltageInVolts()
         {
             // Millivolts to volts with one decimal: 4400 gives "4.4".
-            int volts = batteryStatus.GetIntExtra(BatteryManager.ExtraVoltage, -1);
+            int milliVolts = batteryStatus.GetIntExtra(BatteryManager.ExtraVoltage, -1);
             /**
             *   The current battery voltage level BatteryManager.EXTRA_VOLTAGE is reported
             *   in mili-volts, e.g. a voltage of 4.4v will report 4400, so the value
             *   must be converted by dividing the intenger value by 1000.0f and is
             *   shown with one decimal place.
             */
-            return (volts / 1000.0f).ToString("0.0");
+            return (milliVolts / 1000.0f).ToString("0.0");
         }
         
         public string GetBatteryVoltageInMiliVolts()
         {
-            int volts = batteryStatus.GetIntExtra(BatteryManager.ExtraVoltage, -1);
+            int milliVolts = batteryStatus.GetIntExtra(BatteryManager.ExtraVoltage, -1);
             // No scaling happens here, so 4400 is shown as "4400.0".
-            return volts.ToString("0.0");
+            return milliVolts.ToString("0.0");
         }
         
         public string GetPluggedStatus()

@@ -82,7 +82,7 @@ namespace Utility
             return wifiInfo.MacAddress;
         }
 
-        public  int GetSignalStrengthDdBm()
+        public  int GetSignalStrengthDbm()
         {
             return wifiInfo.Rssi;
         }
@@ -185,7 +185,7 @@ namespace Utility
             return manager.IsDeviceToApRttSupported;
         }
 
-        public bool IsIsTdlsSupported()
+        public bool IsTdlsSupported()
         {
             return manager.IsTdlsSupported;
         }
